@@ -56,7 +56,7 @@ public class Character : MonoBehaviour, IPointerClickHandler
 	/// <summary>
 	/// The callback runs when the animation calls OnEnterComplete, not when this method returns.
 	/// </summary>
-	public void Enter(Action onComplete)
+	public void Enter(Action onComplete = null)
 	{
 		onEnterComplete = onComplete;
 		// Idle blinking starts at once, so it overlaps the enter animation.
@@ -74,7 +74,7 @@ public class Character : MonoBehaviour, IPointerClickHandler
 	  		onEnterComplete ();
 	}
 
-	public void Exit(Action onComplete)
+	public void Exit(Action onComplete = null)
 	{
 		onExitComplete = onComplete;
 		animator.SetBool ("isShowing", false);

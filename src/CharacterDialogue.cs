@@ -8,7 +8,7 @@ public class CharacterDialogue : MonoBehaviour
 	const string characterLockKey = "CharacterDialogueRoutineKey";
 
 	//Used to start the series of lines, returns a the object that executes the dialogue
-	public static CharacterDialogue StartDialogue(CharacterLine[] lines, System.Action onComplete)
+	public static CharacterDialogue StartDialogue(CharacterLine[] lines, System.Action onComplete = null)
 	{
 		//start sequence routine
 		GameObject obj = new GameObject ("Dialogue");

@@ -12,6 +12,7 @@ public class WonderIO {
 
 	private static void SetMonoReflectionSerializer()
 	{
+		System.Environment.SetEnvironmentVariable("MONO_REFLECTION_SERIALIZER", "yes");
 	}
 	
 
@@ -165,6 +166,14 @@ public class WonderIO {
 	/// "someFolderInPersistentDataPath/someFolder/inThisFolder".</param>
 	public static void SaveText(string content, string fileName, string pathInLocalFolder = "")
 	{
+		try
+		{
+			File.WriteAllText(BuildPath(fileName, pathInLocalFolder), content);
+		}
+		catch (IOException ex)
+		{
+			Debug.LogWarning("WonderIO.SaveText: Could not write file: " + ex.Message);
+		}
 	}
 
 
@@ -183,6 +192,7 @@ public class WonderIO {
 
 		if (FileExists(fileName, pathInLocalFolder))
 		{
+			text = File.ReadAllText(BuildPath(fileName, pathInLocalFolder));
 		}
 
 		// if there was no file return empty string

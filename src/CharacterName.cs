@@ -1,0 +1,4 @@
+public enum CharacterName {
+	Pettson,
+	Findus
+}
