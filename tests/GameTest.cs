@@ -29,6 +29,23 @@ public abstract class GameTest : IDisposable
 		Directory.Delete(dataPath, true);
 	}
 
+	/// <summary>
+	/// Starts the game as the example host does: its scenes, its prefabs, the main menu.
+	/// </summary>
+	protected void StartGame()
+	{
+		ExampleHost.Start(dataPath);
+	}
+
+	/// <summary>
+	/// Quits (which saves the settings) and starts again on the same data folder.
+	/// </summary>
+	protected void Restart()
+	{
+		Application.Quit();
+		StartGame();
+	}
+
 	protected static bool Printed(string line)
 	{
 		return Host.Output.Contains(line);
