@@ -23,7 +23,10 @@ static class InventionScene {
 			Make.Ev(2.5f, "StopSound", Make.Sfx("Whirr")), Make.Ev(2.9f, "PettsonCanEnter")));
 
 		Transform detached = Make.Go("DetachedObjects").transform;
-		Make.Part("Gear", detached, -5, 2, gear, null, new[] { bell });
+		DetachedComponent gearPart = Make.Part("Gear", detached, -5, 2, gear, null, new[] { bell }).GetComponent<DetachedComponent>();
+		// The gear's empty axle is covered when the gear is placed, and a belt goes on with it.
+		gearPart.deactivateOnDrop = new[] { Make.Spr("GearAxle", machine, -1, 0).gameObject };
+		gearPart.activateOnDrop = new[] { Make.Go("Belt", machine, 0, 0.5f, false) };
 		Make.Part("Bell", detached, -5, 0, bell, new[] { gear }, null);
 		Make.Part("Boot", Make.Go("FakeObjects").transform, -5, -2, null, null, null);
 

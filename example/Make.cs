@@ -82,7 +82,7 @@ static class Make {
 	/// </summary>
 	public static GameObject Part(string name, Transform parent, float x, float y, GameObject matchingObject, GameObject[] placeNeeds, GameObject[] removeNeedsInactive) {
 		GameObject go = Go(name, parent, x, y);
-		Spr("DefaultIcon", go.transform);
+		Spr("DefaultIcon", go.transform).gameObject.AddComponent<Collider2D>();
 		DetachedComponent part = go.AddComponent<DetachedComponent>();
 		part.matchingObject = matchingObject;
 		part.activateOnDrop = new GameObject[0];

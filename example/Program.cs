@@ -114,6 +114,7 @@ static class Program {
 			else if(c is Image image) line.Append(image.enabled ? " image on" : " image off").Append(image.color.a < 1 ? " alpha=" + Round(image.color.a) : "");
 			else if(c is SpriteRenderer sprite) line.Append(sprite.enabled ? " sprite on" : " sprite off");
 			else if(c is Toggle toggle) line.Append(" isOn=").Append(toggle.isOn);
+			else if(c is ParticleSystem particles && particles.isPlaying) line.Append(" particles on");
 			else if(c is Slider slider) line.Append(" value=").Append(Round(slider.value));
 			else if(c is Button button && !button.interactable) line.Append(" interactable=false");
 			else if(c is Animator animator) {
