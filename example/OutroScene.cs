@@ -35,7 +35,8 @@ static class OutroScene {
 		pancakeImage.grammophoneButton.onClick.AddListener(crank.PlayOneShotRandom);
 		images.outroImages = new[] { bikePicture.GetComponent<OutroImage>(), pancakePicture.GetComponent<OutroImage>() };
 
-		CreditsRoll credits = Make.Add<CreditsRoll>("Credits", null, -600, -1000);
+		// Anchored at the screen's bottom edge, as in the scene: the roll starts at anchored y 0.
+		CreditsRoll credits = Make.Add<CreditsRoll>("Credits", Make.Go("CreditsAnchor", null, -600, -540).transform);
 		credits.duration = 30;
 		credits.GetComponent<RectTransform>().sizeDelta = new Vector2(600, 1600);
 		Make.Txt("CreditsText", credits.transform, "Thanks for playing!\nGame design, pictures, music and code: the team");
