@@ -103,7 +103,6 @@ static class MainMenuScene {
 		foreach(SystemLanguage language in new[] { SystemLanguage.English, SystemLanguage.Swedish, SystemLanguage.German }) {
 			Toggle toggle = Make.Add<Toggle>(language.ToString(), languages.transform, x += 150, 0);
 			toggle.group = languages;
-			toggle.isOn = language == Localization.Instance.CurrentLanguage;
 			toggle.onValueChanged.AddListener(select.OnChangedLanguageFlag);
 		}
 

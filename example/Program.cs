@@ -17,6 +17,7 @@ static class Program {
 		if(string.IsNullOrEmpty(dataPath)) dataPath = Path.Combine(Directory.GetCurrentDirectory(), "gamedata");
 		Directory.CreateDirectory(dataPath);
 		ExampleHost.Start(dataPath);
+		TouchScreenKeyboard.isSupported = Environment.GetEnvironmentVariable("GAME_TOUCH") == "1";
 
 		string line;
 		while(!Host.QuitRequested && (line = Console.ReadLine()) != null) {

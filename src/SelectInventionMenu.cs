@@ -127,7 +127,7 @@ public class SelectInventionMenu : MonoBehaviour, IAndroidBackButtonHandler
     public static void OnResetProgress()
     {
         // Throws if called while no menu instance exists.
-        StartInventionButton[] sceneButtons = instance.gameObject.GetComponentsInChildren<StartInventionButton>();
+        StartInventionButton[] sceneButtons = instance.gameObject.GetComponentsInChildren<StartInventionButton>(true);
         for(int i = 0; i < sceneButtons.Length; i ++)
         {
             sceneButtons[i].OnResetProgress();

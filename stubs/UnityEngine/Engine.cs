@@ -135,14 +135,7 @@ namespace UnityEngine {
 			Time.time = (float)time;
 			Time.deltaTime = Host.StepSeconds;
 			Input.BeginFrame();
-			for (bool more = true; more;) {
-				more = false;
-				foreach (MonoBehaviour m in behaviours.ToArray())
-					if (m.live && !m.started) {
-						m.started = more = true;
-						Send(m, "Start");
-					}
-			}
+			RunStarts();
 			foreach (MonoBehaviour m in behaviours.ToArray()) if (m.live && m.started) Send(m, "Update");
 			foreach (Coroutine c in routines.ToArray()) if (!c.done && c.Ready) c.Step();
 			routines.RemoveAll(c => c.done);
@@ -153,6 +146,18 @@ namespace UnityEngine {
 			}
 			if (pendingScene != null) LoadPendingScene();
 			Input.EndFrame();
+		}
+
+		// Also run before a click, which Unity's event system delivers in the next frame's Update.
+		internal static void RunStarts() {
+			for (bool more = true; more;) {
+				more = false;
+				foreach (MonoBehaviour m in behaviours.ToArray())
+					if (m.live && !m.started) {
+						m.started = more = true;
+						Send(m, "Start");
+					}
+			}
 		}
 
 		internal static void DestroyNow(Object o) {

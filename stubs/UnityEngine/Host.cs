@@ -40,6 +40,7 @@ namespace UnityEngine {
 		public static void TypeText(string text) { Input.Type(text); }
 
 		public static void Click(GameObject go) {
+			Engine.RunStarts();
 			GameObject target = Target<IPointerClickHandler>(go);
 			if (target == null || !Hit(go)) return;
 			var data = new PointerEventData(EventSystem.current) { pointerId = -1, position = ToScreen(go.transform.position) };
