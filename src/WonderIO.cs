@@ -166,14 +166,7 @@ public class WonderIO {
 	/// "someFolderInPersistentDataPath/someFolder/inThisFolder".</param>
 	public static void SaveText(string content, string fileName, string pathInLocalFolder = "")
 	{
-		try
-		{
-			File.WriteAllText(BuildPath(fileName, pathInLocalFolder), content);
-		}
-		catch (IOException ex)
-		{
-			Debug.LogWarning("WonderIO.SaveText: Could not write file: " + ex.Message);
-		}
+		File.WriteAllText(BuildPath(fileName, pathInLocalFolder), content);
 	}
 
 
@@ -187,7 +180,7 @@ public class WonderIO {
 	/// "someFolderInPersistentDataPath/someFolder/inThisFolder".</param>
 	public static string LoadText(string fileName, string pathInLocalFolder = "")
 	{
-		// Returns the empty string whether or not the file exists.
+		// Returns the empty string when the file does not exist.
 		string text = string.Empty;
 
 		if (FileExists(fileName, pathInLocalFolder))

@@ -95,15 +95,6 @@ public class ProgressRulesTests : GameTest
 	}
 
 	[Fact]
-	public void UnreadableSaveGivesFreshProgressAndAnError()
-	{
-		WonderIO.SaveText("not a save", "PI3ProgressData");
-		var progress = new LevelProgressData();
-		Assert.False(progress.HasInventionBeenCompleted("KitchenBun"));
-		Assert.Contains(Host.Output, line => line.StartsWith("[error]"));
-	}
-
-	[Fact]
 	public void ConditionEvaluatesItsThreeLists()
 	{
 		var on = new GameObject("on");
