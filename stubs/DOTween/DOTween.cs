@@ -8,10 +8,10 @@ namespace DG.Tweening {
 	public delegate T DOGetter<out T>();
 	public delegate void DOSetter<in T>(T pNewValue);
 
-	public enum Ease { Linear, InSine, OutSine, InQuad, OutQuad, OutCubic, OutQuart, InBack, OutBack, OutBounce, OutCirc }
+	public enum Ease { InSine, OutSine, InQuad, OutQuad, OutCubic, OutQuart, InBack, OutBack, OutBounce }
 	public enum LoopType { Restart, Yoyo }
 	public enum RotateMode { Fast, FastBeyond360 }
-	public enum LogBehaviour { Default, Verbose, ErrorsOnly }
+	public enum LogBehaviour { ErrorsOnly }
 
 	public static class DOTween {
 		static DOTweenUpdater updater;

@@ -24,7 +24,7 @@ namespace DG.Tweening {
 
 		public bool IsComplete() => complete;
 
-		public void Kill(bool complete = false) {
+		public void Kill(bool complete) {
 			if (complete && !killed && !this.complete) {
 				if (!started) { started = true; Startup(); }
 				Render(loops > 0 ? loops - 1 : 0, LoopDuration);
@@ -74,7 +74,6 @@ namespace DG.Tweening {
 		internal static float Evaluate(Ease ease, float t) {
 			const float s = 1.70158f;
 			switch (ease) {
-				case Ease.Linear: return t;
 				case Ease.InSine: return 1f - MathF.Cos(t * MathF.PI / 2f);
 				case Ease.OutSine: return MathF.Sin(t * MathF.PI / 2f);
 				case Ease.InQuad: return t * t;
@@ -83,7 +82,6 @@ namespace DG.Tweening {
 				case Ease.OutQuart: t -= 1f; return 1f - t * t * t * t;
 				case Ease.InBack: return t * t * ((s + 1f) * t - s);
 				case Ease.OutBack: t -= 1f; return t * t * ((s + 1f) * t + s) + 1f;
-				case Ease.OutCirc: t -= 1f; return MathF.Sqrt(1f - t * t);
 				default:
 					if (t < 1f / 2.75f) return 7.5625f * t * t;
 					if (t < 2f / 2.75f) { t -= 1.5f / 2.75f; return 7.5625f * t * t + 0.75f; }

@@ -7,28 +7,16 @@ using System.Text;
 using System.Text.Json;
 
 namespace UnityEngine {
-	public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
+	public enum RuntimePlatform { LinuxPlayer, Android }
 
 	public enum SystemLanguage { English, French, German, Swedish }
 
 	public static class Application {
-		static string dataPath;
-
-		public static string persistentDataPath {
-			get {
-				if (dataPath == null) SetDataPath(Path.Combine(Path.GetTempPath(), "unity-standin-data"));
-				return dataPath;
-			}
-		}
+		public static string persistentDataPath { get; internal set; }
 
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
-		public static string identifier { get; set; } = "com.example.game";
-		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-
-		internal static void SetDataPath(string path) {
-			Directory.CreateDirectory(path);
-			dataPath = path;
-		}
+		public static string identifier { get { return "com.example.game"; } }
+		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 
 		public static void Quit() {
 			Host.Print("[quit]");
@@ -53,7 +41,6 @@ namespace UnityEngine {
 		sealed class Store {
 			public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
 			public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
-			public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
 		}
 
 		static Store store;
@@ -70,30 +57,16 @@ namespace UnityEngine {
 		internal static void Reload() { store = null; }
 
 		public static int GetInt(string key, int defaultValue = 0) { return Data.ints.TryGetValue(key, out int v) ? v : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f) { return Data.floats.TryGetValue(key, out float v) ? v : defaultValue; }
-		public static string GetString(string key, string defaultValue = "") { return Data.strings.TryGetValue(key, out string v) ? v : defaultValue; }
+		public static float GetFloat(string key, float defaultValue) { return Data.floats.TryGetValue(key, out float v) ? v : defaultValue; }
 
 		public static void SetInt(string key, int value) {
-			DeleteKey(key);
+			Data.floats.Remove(key);
 			Data.ints[key] = value;
 		}
 
 		public static void SetFloat(string key, float value) {
-			DeleteKey(key);
-			Data.floats[key] = value;
-		}
-
-		public static void SetString(string key, string value) {
-			DeleteKey(key);
-			Data.strings[key] = value;
-		}
-
-		public static bool HasKey(string key) { return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key); }
-
-		public static void DeleteKey(string key) {
 			Data.ints.Remove(key);
-			Data.floats.Remove(key);
-			Data.strings.Remove(key);
+			Data.floats[key] = value;
 		}
 
 		public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Data)); }
@@ -133,18 +106,15 @@ namespace UnityEngine.SceneManagement {
 }
 
 namespace UnityEngine.Analytics {
-	public enum AnalyticsResult { Ok }
-
 	public static class Analytics {
-		public static AnalyticsResult CustomEvent(string customEventName) { return CustomEvent(customEventName, null); }
+		public static void CustomEvent(string customEventName) { CustomEvent(customEventName, null); }
 
-		public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData) {
+		public static void CustomEvent(string customEventName, IDictionary<string, object> eventData) {
 			var line = new StringBuilder("[analytics] " + customEventName);
 			if (eventData != null)
 				foreach (KeyValuePair<string, object> p in eventData)
 					line.Append(' ').Append(p.Key).Append('=').Append(Convert.ToString(p.Value, CultureInfo.InvariantCulture));
 			Host.Print(line.ToString());
-			return AnalyticsResult.Ok;
 		}
 	}
 }

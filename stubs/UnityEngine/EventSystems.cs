@@ -3,18 +3,14 @@ using System.Collections.Generic;
 using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems {
-	public interface IEventSystemHandler { }
-	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+	public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
+	public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
+	public interface IDragHandler { void OnDrag(PointerEventData eventData); }
+	public interface IEndDragHandler { void OnEndDrag(PointerEventData eventData); }
 
-	public class BaseEventData {
-		public BaseEventData(EventSystem eventSystem) { }
-	}
+	public class BaseEventData { }
 
 	public class PointerEventData : BaseEventData {
-		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 		public int pointerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 delta { get; set; }
@@ -36,16 +32,14 @@ namespace UnityEngine.EventSystems {
 	public enum EventTriggerType { PointerClick }
 
 	public class EventTrigger : MonoBehaviour, IPointerClickHandler {
-		public class TriggerEvent : UnityEvent<BaseEventData> { }
-
 		public class Entry {
-			public EventTriggerType eventID = EventTriggerType.PointerClick;
-			public TriggerEvent callback = new TriggerEvent();
+			public EventTriggerType eventID;
+			public UnityEvent<BaseEventData> callback = new UnityEvent<BaseEventData>();
 		}
 
 		public List<Entry> triggers { get; set; } = new List<Entry>();
 
-		public virtual void OnPointerClick(PointerEventData eventData) {
+		public void OnPointerClick(PointerEventData eventData) {
 			foreach (Entry entry in triggers.ToArray())
 				if (entry.eventID == EventTriggerType.PointerClick) entry.callback.Invoke(eventData);
 		}

@@ -69,7 +69,7 @@ namespace UnityEngine {
 			foreach (Transform child in transform.children) child.gameObject.Collect(found, includeInactive);
 		}
 
-		public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
+		public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
 
 		public void SendMessage(string methodName) { Send(methodName, false, null); }
 
@@ -93,8 +93,8 @@ namespace UnityEngine {
 
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInChildren<T>(bool includeInactive = false) { return owner.GetComponentInChildren<T>(includeInactive); }
+		public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
+		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
 	}
 
 	public class Behaviour : Component {
@@ -127,6 +127,5 @@ namespace UnityEngine {
 			if (routine != null) routine.done = true;
 		}
 
-		public void StopAllCoroutines() { Engine.StopRoutines(this); }
 	}
 }

@@ -1,13 +1,14 @@
 // Stand-in for the Unity engine: the host calls that play the part of the editor, the player and the screen, written for this project.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace UnityEngine {
 	public static class Host {
-		public static float StepSeconds = 1f / 30f;
+		internal const float StepSeconds = 1f / 30f;
 		public static readonly List<string> Output = new List<string>();
 		public static bool QuitRequested { get; internal set; }
 		public static IEnumerable<GameObject> Roots { get { return Engine.objects.Where(o => o.transform.parent is null).ToList(); } }
@@ -43,7 +44,7 @@ namespace UnityEngine {
 			Engine.RunStarts();
 			GameObject target = Target<IPointerClickHandler>(go);
 			if (target == null || !Hit(go)) return;
-			var data = new PointerEventData(EventSystem.current) { pointerId = -1, position = ToScreen(go.transform.position) };
+			var data = new PointerEventData { pointerId = -1, position = ToScreen(go.transform.position) };
 			foreach (IPointerClickHandler h in Handlers<IPointerClickHandler>(target)) Engine.Guard(() => h.OnPointerClick(data));
 		}
 
@@ -51,7 +52,7 @@ namespace UnityEngine {
 			GameObject target = Target<IDragHandler>(go);
 			if (target == null || !Hit(go)) return;
 			Vector2 from = ToScreen(go.transform.position), to = ToScreen(worldPoint);
-			var data = new PointerEventData(EventSystem.current) { pointerId = -1, position = from };
+			var data = new PointerEventData { pointerId = -1, position = from };
 			foreach (IBeginDragHandler h in Handlers<IBeginDragHandler>(target)) Engine.Guard(() => h.OnBeginDrag(data));
 			const int steps = 5;
 			for (int i = 1; i <= steps; i++) {
@@ -71,19 +72,15 @@ namespace UnityEngine {
 		public static void Reset(string dataPath) {
 			Engine.Clear();
 			Time.time = Time.deltaTime = 0;
-			StepSeconds = 1f / 30f;
 			Input.Clear(true);
 			Resources.Clear();
 			Output.Clear();
 			QuitRequested = false;
 			Random.source = new System.Random(0);
-			Screen.width = 1920;
-			Screen.height = 1080;
 			TouchScreenKeyboard.isSupported = false;
 			Application.platform = RuntimePlatform.LinuxPlayer;
-			Application.systemLanguage = SystemLanguage.English;
-			Application.identifier = "com.example.game";
-			Application.SetDataPath(dataPath);
+			Directory.CreateDirectory(dataPath);
+			Application.persistentDataPath = dataPath;
 			PlayerPrefs.Reload();
 		}
 

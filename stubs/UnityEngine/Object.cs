@@ -24,8 +24,6 @@ namespace UnityEngine {
 
 		public static implicit operator bool(Object o) { return !(o is null) && !o.destroyed; }
 
-		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
-
 		public static void Destroy(Object obj) {
 			if (obj) Engine.destroyQueue.Add(obj);
 		}
@@ -41,11 +39,7 @@ namespace UnityEngine {
 
 		public static Object Instantiate(Object original) {
 			if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject source = original is Component component ? component.gameObject : original as GameObject;
-			if (source is null) {
-				Object copy = (Object)original.MemberwiseClone();
-				return copy;
-			}
+			GameObject source = original is Component component ? component.gameObject : (GameObject)original;
 			var map = new Dictionary<Object, Object>();
 			Engine.hold++;
 			try {
@@ -84,7 +78,7 @@ namespace UnityEngine {
 			if (value is Object o) return map.TryGetValue(o, out Object mapped) ? mapped : o;
 			if (value is UnityEventBase e) return e.CopyFor(map);
 			if (value is EventTrigger.Entry entry)
-				return new EventTrigger.Entry { eventID = entry.eventID, callback = (EventTrigger.TriggerEvent)entry.callback.CopyFor(map) };
+				return new EventTrigger.Entry { eventID = entry.eventID, callback = (UnityEvent<BaseEventData>)entry.callback.CopyFor(map) };
 			if (value is Array array && array.Rank == 1) {
 				var copy = (Array)array.Clone();
 				for (int i = 0; i < copy.Length; i++) copy.SetValue(Remap(copy.GetValue(i), map), i);
@@ -102,7 +96,6 @@ namespace UnityEngine {
 	public class ScriptableObject : Object {
 		public static T CreateInstance<T>() where T : ScriptableObject {
 			T instance = (T)Activator.CreateInstance(typeof(T), true);
-			Engine.Call(instance, "Awake", false, null);
 			Engine.Call(instance, "OnEnable", false, null);
 			return instance;
 		}

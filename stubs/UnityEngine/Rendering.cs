@@ -1,8 +1,6 @@
 // Stand-in for the Unity engine: an orthographic Camera, renderers and 2D colliders, written for this project.
 namespace UnityEngine {
 	public class Camera : Behaviour {
-		public float orthographicSize = 5f;
-
 		public static Camera main {
 			get {
 				foreach (GameObject go in Engine.objects)
@@ -13,7 +11,8 @@ namespace UnityEngine {
 			}
 		}
 
-		float UnitsPerPixel { get { return 2f * orthographicSize / Screen.height; } }
+		// An orthographic view 10 units high.
+		float UnitsPerPixel { get { return 10f / Screen.height; } }
 
 		public Vector3 ScreenToWorldPoint(Vector3 position) {
 			Vector3 eye = transform.position;

@@ -24,7 +24,7 @@ namespace UnityEngine {
 			}
 		}
 
-		public byte[] EncodeToJPG(int quality = 75) {
+		public byte[] EncodeToJPG(int quality) {
 			using (var stream = new MemoryStream()) {
 				new ImageWriter().WriteJpg(pixels, width, height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, stream, quality);
 				return stream.ToArray();

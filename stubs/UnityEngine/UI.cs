@@ -24,9 +24,7 @@ namespace UnityEngine.UI {
 	}
 
 	public class Button : Selectable, IPointerClickHandler {
-		public class ButtonClickedEvent : UnityEvent { }
-
-		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+		public UnityEvent onClick { get; set; } = new UnityEvent();
 
 		public void OnPointerClick(PointerEventData eventData) {
 			if (isActiveAndEnabled && interactable) onClick.Invoke();
@@ -34,12 +32,10 @@ namespace UnityEngine.UI {
 	}
 
 	public class Toggle : Selectable, IPointerClickHandler {
-		public class ToggleEvent : UnityEvent<bool> { }
-
 		bool on = true;
 		ToggleGroup toggleGroup;
 
-		public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+		public UnityEvent<bool> onValueChanged { get; set; } = new UnityEvent<bool>();
 
 		public ToggleGroup group {
 			get { return toggleGroup; }
@@ -75,11 +71,9 @@ namespace UnityEngine.UI {
 	}
 
 	public class Slider : Selectable {
-		public class SliderEvent : UnityEvent<float> { }
-
 		float current;
 
-		public SliderEvent onValueChanged { get; set; } = new SliderEvent();
+		public UnityEvent<float> onValueChanged { get; set; } = new UnityEvent<float>();
 
 		public float value {
 			get { return current; }
@@ -97,7 +91,7 @@ namespace UnityEngine.UI {
 
 		public virtual void OnBeginDrag(PointerEventData eventData) { }
 
-		public virtual void OnDrag(PointerEventData eventData) {
+		public void OnDrag(PointerEventData eventData) {
 			if (content != null) content.anchoredPosition = new Vector2(content.anchoredPosition.x + eventData.delta.x, content.anchoredPosition.y);
 		}
 
