@@ -24,9 +24,8 @@ public class BaseComponentVersionData : ScriptableObject
 	private string GetCurrentDate()
 	{
 		string currentDate = System.DateTime.Now.ToString("yyyy-MM-dd");
-		// The leading space joins date and time, and "hh" is a 12-hour clock with no AM/PM, so
-		// 14:05 and 02:05 read the same.
-		string currentTime = System.DateTime.Now.ToString(" hh:mm:ss");
+		// The leading space joins date and time, on a 24-hour clock.
+		string currentTime = System.DateTime.Now.ToString(" HH:mm:ss");
 		return currentDate + currentTime;
 	}
 

@@ -15,6 +15,8 @@ public class Character : MonoBehaviour, IPointerClickHandler
 	private bool speechInterrupted;
 	private Action onEnterComplete;
 	private Action onExitComplete;
+	private Coroutine talkExitRoutine;
+	private Coroutine waitThenStopTalkingRoutine;
 	private Voice voice;
 	private InteractionLock interactionLock;
 
@@ -103,16 +105,18 @@ public class Character : MonoBehaviour, IPointerClickHandler
 	}
 		
 	/// <summary>
-	/// If the character is already showing, the current line is cut first so the new line can
-	/// replace it.
+	/// If the character is already showing, the current line and its pending exit are cut first so
+	/// the new line can replace it.
 	/// </summary>
 	public void EnterTalkExit(LocalizationKeys lineKey)
 	{
 		if (!isShowing) {
-			Enter (() => StartCoroutine (TalkExitRoutine (lineKey)));
+			Enter (() => talkExitRoutine = StartCoroutine (TalkExitRoutine (lineKey)));
 		} else {
 			StopTalking ();
-			StartCoroutine (TalkExitRoutine (lineKey));
+			if (talkExitRoutine != null)
+				StopCoroutine (talkExitRoutine);
+			talkExitRoutine = StartCoroutine (TalkExitRoutine (lineKey));
 		}
 	}
 
@@ -134,8 +138,10 @@ public class Character : MonoBehaviour, IPointerClickHandler
 			animator.SetBool ("isSpeaking", true);
 			speechInterrupted = false;
 			// The speaking animation and the subtitle stop when the clip ends or when StopTalking
-			// is called.
-			StartCoroutine (WaitThenStopTalkingRoutine (lineLength));
+			// is called; the previous line's wait is stopped, so it cannot end this line early.
+			if (waitThenStopTalkingRoutine != null)
+				StopCoroutine (waitThenStopTalkingRoutine);
+			waitThenStopTalkingRoutine = StartCoroutine (WaitThenStopTalkingRoutine (lineLength));
 			GameEventUI.Instance.textPanel.SetText (lineKey);
 			GameEventUI.Instance.textPanel.Show (true, true);
 		}
@@ -150,8 +156,8 @@ public class Character : MonoBehaviour, IPointerClickHandler
 			yield return null;
 			waitTime -= Time.deltaTime;
 		}
-		// Each routine hides the subtitle panel when it ends, even if another line has since taken
-		// over.
+		// Each routine hides the subtitle panel when it ends, even if the other character's line has
+		// since taken over.
 		animator.SetBool ("isSpeaking", false);
 		GameEventUI.Instance.textPanel.Show (false, true);
 	}

@@ -73,6 +73,8 @@ public class GameEventUI : MonoBehaviour {
 		if(InventionEventManager.Instance != null) {
 			InventionEventManager.Instance.completedInventionEvent -= HandleInventionCompleteEvent;
 		}
-		instance = null;
+		if(instance == this) {
+			instance = null;
+		}
 	}
 }

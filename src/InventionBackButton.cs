@@ -74,6 +74,10 @@ public class InventionBackButton : MonoBehaviour, IAndroidBackButtonHandler {
     }
 
     void OnDestroy() {
+        if(InventionEventManager.Instance != null) {
+            InventionEventManager.Instance.completedInventionEvent -= OnInventionComplete;
+            InventionEventManager.Instance.placedComponentEvent -= OnPlacedComponent;
+        }
         AndroidBackButtonListener.RemoveMe(this);
     }
 }

@@ -102,7 +102,9 @@ public class InventionEventManager : MonoBehaviour {
     #endregion
 
     void OnDestroy() {
-        // Subscriptions belong to this instance and are lost with it.
-        instance = null;
+        // Subscriptions belong to this instance and are lost with it; a newer manager stays the
+        // instance.
+        if(instance == this)
+            instance = null;
     }
 }

@@ -26,15 +26,17 @@ public class LevelProgressData
             try
             {
                 List<InventionGroupProgressData> progressDataList = WonderIO.LoadObject<List<InventionGroupProgressData>>(saveFileName);
-                // A group missing from the save file has no map entry, so lookups for it throw
-                // later. Duplicate groups throw here and fall back to fresh progress.
+                // A group missing from the save file starts fresh. Duplicate groups throw here and
+                // fall back to fresh progress.
                 CreateProgressDataMapFromList(progressDataList);
+                CreateFreshProgressDataMap();
             }
             catch (Exception ex)
             {
                 // An unreadable or corrupt save is logged and replaced with fresh progress instead
                 // of stopping the game.
                 UnityEngine.Debug.LogError(ex.Message);
+                progressDataMap.Clear();
                 CreateFreshProgressDataMap();
             }
         }
@@ -61,13 +63,16 @@ public class LevelProgressData
 		}
 	}
 
+    /// <summary>
+    /// Adds fresh progress for each group that has no entry yet.
+    /// </summary>
     private void CreateFreshProgressDataMap()
 	{
         InventionGroupType[] inventionGroups = (InventionGroupType[])System.Enum.GetValues(typeof(InventionGroupType));
 
 		for(int i=0; i < inventionGroups.Length; i++)
 		{
-			if(inventionGroups[i] != InventionGroupType.None)
+			if(inventionGroups[i] != InventionGroupType.None && !progressDataMap.ContainsKey(inventionGroups[i]))
 			{
 				InventionGroupProgressData groupData = new InventionGroupProgressData(inventionGroups[i]);
 				progressDataMap.Add(inventionGroups[i], groupData);

@@ -45,10 +45,12 @@ public class OpenSelectInventionMenuButton : MonoBehaviour
         GameEventUI.Instance.pettson.Exit();
         GameEventUI.Instance.findus.Exit();
 
-        // Kill(true) completes the pulse loop, putting the scale back before the click punch.
+        // An endless loop can't be completed, so the pulse is rewound to put the scale back before
+        // the click punch.
         if (pulseTween != null)
         {
-            pulseTween.Kill(true);
+            pulseTween.Rewind();
+            pulseTween.Kill();
             pulseTween = null;
         }
         
@@ -153,7 +155,8 @@ public class OpenSelectInventionMenuButton : MonoBehaviour
 
         if (pulseTween != null)
         {
-            pulseTween.Kill(true);
+            pulseTween.Rewind();
+            pulseTween.Kill();
             pulseTween = null;
         }
     }

@@ -30,14 +30,13 @@ public class PI3SettingsWindow : MonoBehaviour
         textingToggle.isOn = IsTextingOn();
 
         textingToggle.onValueChanged.AddListener(OnTextingSettingChanged);
-        // This listener is not removed in OnDisable, so each enable adds another one. The null
-        // check on the popup keeps repeated calls from opening more than one.
         resetProgressButton.onClick.AddListener(OnClickedResetProgressButton);
     }
 
     void OnDisable()
     {
         textingToggle.onValueChanged.RemoveListener(OnTextingSettingChanged);
+        resetProgressButton.onClick.RemoveListener(OnClickedResetProgressButton);
     }
 
 

@@ -18,14 +18,14 @@ public class SelectLanguage : MonoBehaviour
 	private bool _isStarted;
 
 	/// <summary>
-	/// Marks the toggle named after the current language; toggle names must match SystemLanguage
-	/// names.
+	/// Marks the toggle named after the current language, among the group's child toggles; toggle
+	/// names must match SystemLanguage names.
 	/// </summary>
 	private void Start()
 	{
 		string currentLanguageName = Localization.Instance.CurrentLanguage.ToString();
 
-		foreach (var t in group.ActiveToggles())
+		foreach (var t in group.GetComponentsInChildren<Toggle>())
 		{
 			t.isOn = t.name == currentLanguageName;
 		}

@@ -96,11 +96,10 @@ public class WonderIO {
 			try
 			{
 				// FileMode.Create truncates any existing file, so a failed serialize can leave a
-				// partial file.
-				FileStream file = File.Open(filePath, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite);
+				// partial file; the file is closed either way.
+				using FileStream file = File.Open(filePath, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite);
 
 				bFormatter.Serialize(file, objectToSave);
-				file.Close();
 			}
 			// fix for iOS problem with Unity persistent data
 			catch (IOException ex)
@@ -129,20 +128,20 @@ public class WonderIO {
 			XmlSerializer bFormatter = new XmlSerializer (typeof(T));
 			try
 			{
-				FileStream file = File.Open(BuildPath(filename, pathInLocalFolder), FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
+				// The file and the reader are released even when the file can't be read; that error
+				// goes on to the caller.
+				using FileStream file = File.Open(BuildPath(filename, pathInLocalFolder), FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
 
 				XmlReaderSettings readerSettings = new XmlReaderSettings();
 				// A null resolver keeps external resources named in the file from being fetched
 				// while reading.
 				readerSettings.XmlResolver = null;
-				XmlReader reader = XmlReader.Create(file, readerSettings);
+				using XmlReader reader = XmlReader.Create(file, readerSettings);
 
                 object loadedObject = bFormatter.Deserialize(reader);
 
 				// we'll do it like this as this enables us to return null in case the stream holds null
 				objectToReturn = (T)loadedObject;
-
-				file.Close();
 			}
 			// fix for iOS problem with Unity persistent data
 			catch (IOException ex)

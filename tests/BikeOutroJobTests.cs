@@ -86,6 +86,8 @@ public class BikeOutroJobTests : GameTest
 		Assert.False(Obj("RearWheelOnBike").activeSelf);
 		Host.Drag(Obj("FrontWheel"), Obj("FrontWheelOnBike").transform.position);
 		Assert.Equal(1, Count("[sound] Encouragement1_Findus_English"));
+		Host.RunSeconds(0.9f);
+		Assert.True(Obj("Findus").GetComponent<Animator>().bools["isSpeaking"] && Obj("SubtitlePanel").activeSelf);
 		Assert.True(new BicycleProgressData().IsBikePartAttachedToBike(BikePartType.FrontWheel));
 
 		Unlock(BikePartType.RearWheel);

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -108,6 +110,15 @@ public class InventionJobTests : GameTest
 		Assert.False(Obj("Belt").activeSelf);
 		Host.RunSeconds(0.6f);
 		Assert.Equal(-5.87, gear.position.x, 2);
+
+		// A newer copy of a scene singleton stays the instance when the older one is destroyed.
+		InventionEventManager newerEvents = Object.Instantiate(InventionEventManager.Instance);
+		GameEventUI newerUI = Object.Instantiate(GameEventUI.Instance);
+		Object.Destroy(Obj("InventionEventManager"));
+		Object.Destroy(Obj("GameEventUI"));
+		Host.RunFrame();
+		Assert.Same(newerEvents, InventionEventManager.Instance);
+		Assert.Same(newerUI, GameEventUI.Instance);
 	}
 
 	[Fact]
@@ -319,6 +330,19 @@ public class InventionJobTests : GameTest
 		Assert.Contains(Host.Output, l => l.StartsWith("[error]"));
 		Assert.False(ProgressManager.Instance.LevelProgress.HasInventionBeenCompleted("KitchenKing"));
 		Assert.True(ProgressManager.Instance.BikeProgress.IsBikePartUnlocked(BikePartType.FrontWheel));
+		File.Open(Path.Combine(dataPath, "PI3ProgressData"), FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
+
+		// A save from before a group existed starts that group fresh; a save naming a group twice
+		// starts all fresh.
+		var kitchen = new InventionGroupProgressData(InventionGroupType.Kitchen);
+		kitchen.AddCompletedInvention("KitchenBun");
+		WonderIO.SaveObject(new List<InventionGroupProgressData> { kitchen }, "PI3ProgressData");
+		Restart();
+		Assert.True(ProgressManager.Instance.LevelProgress.HasInventionBeenCompleted("KitchenBun"));
+		Assert.False(ProgressManager.Instance.LevelProgress.HasInventionBeenCompleted("GardenDung"));
+		WonderIO.SaveObject(new List<InventionGroupProgressData> { kitchen, kitchen }, "PI3ProgressData");
+		Restart();
+		Assert.False(ProgressManager.Instance.LevelProgress.HasInventionBeenCompleted("KitchenBun"));
 	}
 
 	[Fact]

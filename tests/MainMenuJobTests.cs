@@ -111,6 +111,15 @@ public class MainMenuJobTests : GameTest
 		Click("Pettson");
 		Assert.Equal(2, Sounds("PettsonClick"));
 
+		// A second line cuts the first, and its exit, short; he exits after the second line.
+		Pettson.EnterTalkExit(LocalizationKeys.AllDone_Pettson);
+		Host.RunSeconds(0.5f);
+		Pettson.EnterTalkExit(LocalizationKeys.GoldStar_Pettson);
+		Host.RunSeconds(0.7f);
+		Assert.True(Pettson.IsShowing());
+		Host.RunSeconds(0.5f);
+		Assert.False(Pettson.IsShowing());
+
 		SceneManager.LoadScene("KitchenBun");
 		Host.RunSeconds(1);
 		var clicked = new List<CharacterName>();

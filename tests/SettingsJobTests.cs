@@ -201,6 +201,7 @@ public class SettingsJobTests : GameTest
 		Assert.Equal("God morgon! Är du vaken?", Shown("SubtitleText"));
 
 		Restart();
+		Find("Swedish").GetComponent<Toggle>().isOn = Find("German").GetComponent<Toggle>().isOn = false;
 		AnswerGate(Year(40));
 		Host.RunFrame();
 		Assert.Equal(new[] { false, true, false }, new[] { "English", "Swedish", "German" }.Select(l => Find(l).GetComponent<Toggle>().isOn));

@@ -63,7 +63,7 @@ public class UtilityJobTests : GameTest
 		Assert.Matches(format, stamped);
 
 		string second = stamped.Substring(stamped.Length - 8);
-		while (DateTime.Now.ToString("hh:mm:ss") == second) Thread.Sleep(20);
+		while (DateTime.Now.ToString("HH:mm:ss") == second) Thread.Sleep(20);
 		info.OnEnable();
 		Assert.Equal(stamped, info.GetBuildData());
 		info.UpdateBuildDate();

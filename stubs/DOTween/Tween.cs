@@ -10,7 +10,7 @@ namespace DG.Tweening {
 		internal LoopType loopType;
 		internal TweenCallback onComplete;
 		internal UnityEngine.Object target;
-		internal bool started, complete, killed, inSequence;
+		internal bool started, complete, killed, inSequence, paused;
 		double elapsed, at;
 
 		internal abstract float LoopDuration { get; }
@@ -24,13 +24,21 @@ namespace DG.Tweening {
 
 		public bool IsComplete() => complete;
 
-		public void Kill(bool complete) {
-			if (complete && !killed && !this.complete) {
+		// An endless loop can't be completed: it is killed where it stands.
+		public void Kill(bool complete = false) {
+			if (complete && loops >= 0 && !killed && !this.complete) {
 				if (!started) { started = true; Startup(); }
 				Render(loops > 0 ? loops - 1 : 0, LoopDuration);
 				SetComplete(true);
 			}
 			killed = true;
+		}
+
+		// Back to the start values, paused.
+		public void Rewind() {
+			elapsed = at = 0;
+			paused = true;
+			if (started) Render(0, 0f);
 		}
 
 		internal void Advance(float dt) {

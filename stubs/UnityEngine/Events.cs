@@ -23,6 +23,7 @@ namespace UnityEngine.Events {
 	[Serializable]
 	public class UnityEvent : UnityEventBase {
 		public void AddListener(UnityAction call) { calls.Add(call); }
+		public void RemoveListener(UnityAction call) { calls.RemoveAll(c => c.Equals(call)); }
 
 		public void Invoke() {
 			foreach (UnityAction call in calls.ToArray()) call();
