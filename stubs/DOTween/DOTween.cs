@@ -41,7 +41,7 @@ namespace DG.Tweening {
 			float dt = Time.deltaTime;
 			for (int i = 0, n = tweens.Count; i < n; i++) {
 				Tween t = tweens[i];
-				if (t.killed || t.inSequence || t.complete || t.TargetGone || t.paused) continue;
+				if (t.killed || t.inSequence || t.complete || t.TargetGone) continue;
 				try {
 					t.Advance(dt);
 				} catch (Exception e) {

@@ -10,7 +10,7 @@ namespace DG.Tweening {
 		internal LoopType loopType;
 		internal TweenCallback onComplete;
 		internal UnityEngine.Object target;
-		internal bool started, complete, killed, inSequence, paused;
+		internal bool started, complete, killed, inSequence;
 		double elapsed, at;
 
 		internal abstract float LoopDuration { get; }
@@ -34,10 +34,8 @@ namespace DG.Tweening {
 			killed = true;
 		}
 
-		// Back to the start values, paused.
+		// Puts the target back at its start values; the game kills the tween right after.
 		public void Rewind() {
-			elapsed = at = 0;
-			paused = true;
 			if (started) Render(0, 0f);
 		}
 
