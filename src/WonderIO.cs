@@ -90,7 +90,7 @@ public class WonderIO {
 		if (objectToSave != null && !string.IsNullOrEmpty(filename))
 		{
 			SetMonoReflectionSerializer();
-			XmlSerializer bFormatter = new XmlSerializer (typeof(T));
+			XmlSerializer serializer = new XmlSerializer (typeof(T));
 			string filePath = BuildPath(filename, pathInLocalFolder);
 
 			try
@@ -99,7 +99,7 @@ public class WonderIO {
 				// partial file; the file is closed either way.
 				using FileStream file = File.Open(filePath, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite);
 
-				bFormatter.Serialize(file, objectToSave);
+				serializer.Serialize(file, objectToSave);
 			}
 			// fix for iOS problem with Unity persistent data
 			catch (IOException ex)
@@ -125,7 +125,7 @@ public class WonderIO {
 		// A missing file or empty name returns default(T), null for reference types.
 		if (!string.IsNullOrEmpty(filename) && FileExists(filename, pathInLocalFolder))
 		{
-			XmlSerializer bFormatter = new XmlSerializer (typeof(T));
+			XmlSerializer serializer = new XmlSerializer (typeof(T));
 			try
 			{
 				// The file and the reader are released even when the file can't be read; that error
@@ -138,7 +138,7 @@ public class WonderIO {
 				readerSettings.XmlResolver = null;
 				using XmlReader reader = XmlReader.Create(file, readerSettings);
 
-                object loadedObject = bFormatter.Deserialize(reader);
+                object loadedObject = serializer.Deserialize(reader);
 
 				// we'll do it like this as this enables us to return null in case the stream holds null
 				objectToReturn = (T)loadedObject;
