@@ -1,5 +1,8 @@
 using UnityEngine;
 
+/// <summary>
+/// Holds one line of dialogue: who speaks it, which line it is and where the eyes look.
+/// </summary>
 public struct CharacterLine
 {
 	public CharacterName characterName;
@@ -13,7 +16,6 @@ public struct CharacterLine
 	{
 		characterName = character;
 		lineKey = line;
-		// Holds one line of dialogue: who speaks it, which line it is and where the eyes look.
 		eyesForward = eyesLookForward;
 	}
 }
