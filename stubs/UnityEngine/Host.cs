@@ -37,7 +37,6 @@ namespace UnityEngine {
 		}
 
 		public static void PressKey(KeyCode key) { Input.Press(key); }
-		public static void PressMouse(int button) { Input.Press(button); }
 		public static void TypeText(string text) { Input.Type(text); }
 
 		public static void Click(GameObject go) {

@@ -6,33 +6,29 @@ namespace UnityEngine {
 
 	public static class Input {
 		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), pendingKeys = new HashSet<KeyCode>();
-		static readonly HashSet<int> buttons = new HashSet<int>(), pendingButtons = new HashSet<int>();
 		static string pendingText = "";
 
 		public static string inputString { get; private set; } = "";
 		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
-		public static bool GetMouseButtonDown(int button) { return buttons.Contains(button); }
+		// The host presses no mouse button; it clicks objects through their handlers.
+		public static bool GetMouseButtonDown(int button) { return false; }
 
 		internal static void Press(KeyCode key) { pendingKeys.Add(key); }
-		internal static void Press(int button) { pendingButtons.Add(button); }
 		internal static void Type(string text) { pendingText += text; }
 
 		internal static void BeginFrame() {
 			keys.UnionWith(pendingKeys);
-			buttons.UnionWith(pendingButtons);
 			inputString = pendingText;
 			Clear(false);
 		}
 
 		internal static void EndFrame() {
 			keys.Clear();
-			buttons.Clear();
 			inputString = "";
 		}
 
 		internal static void Clear(bool all) {
 			pendingKeys.Clear();
-			pendingButtons.Clear();
 			pendingText = "";
 			if (all) EndFrame();
 		}
